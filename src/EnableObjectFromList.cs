@@ -98,9 +98,6 @@ public class EnableObjectFromList : MonoBehaviour
         if (OnBeforeSwitch != null)
             OnBeforeSwitch();
 
-        if (OnBeforeSwitch != null)
-            OnBeforeSwitch();
-
         // The image is updated after the switch events have run.
         CurrentActive = CurrentTarget;
         currentActiveImage.sprite = CurrentActive.Sprite;

@@ -89,10 +89,11 @@ public class FollowPath : MonoBehaviour
             }
         }
 
-        // This runs every frame once the path is finished, so a new WaitBeforeEnding coroutine is
-        // started each frame and onPathEnd can fire repeatedly.
-        if(currentIndex >= points.Count)
+        // Runs once when the path is finished: the index moves past the end, so onPathEnd fires
+        // again only after the path is restarted.
+        if(currentIndex == points.Count)
         {
+            currentIndex++;
             StartCoroutine(WaitBeforeEnding());
         }
     }

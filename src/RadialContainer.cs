@@ -63,6 +63,8 @@ public class RadialContainer : MonoBehaviour
 
         // Set after placement so the whole ring turns as one body.
         transform.right = directionToFaceAfterPopulating;
+
+        InputManager.OnInputThresholdReached += Rotate;
     }
 
     void Update()
@@ -86,6 +88,7 @@ public class RadialContainer : MonoBehaviour
 
     private void OnDisable()
     {
+        InputManager.OnInputThresholdReached -= Rotate;
         if (spinCo != null)
         {
             StopCoroutine(spinCo);

@@ -241,8 +241,7 @@ public class UnlockableObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Only minutes and seconds of the remaining span are counted, so hours and days are dropped;
-    /// 1h 2m 5s gives 125.
+    /// The whole remaining span in seconds; 1h 2m 5s gives 3725.
     /// </summary>
     private int GetSecondsLeft()
     {
@@ -253,12 +252,12 @@ public class UnlockableObject : MonoBehaviour
             targetTime = PlayerPrefs.GetString(identifier + "AvailableTime", string.Empty);
 
         TimeSpan timeLeft = timeStampUnlock.GetTimeSpanLeft(targetTime);
-        int totalSeconds = (timeLeft.Minutes * 60) + timeLeft.Seconds;
+        int totalSeconds = (int)timeLeft.TotalSeconds;
         return totalSeconds;
     }
 
     /// <summary>
-    /// Displays as m:ss, e.g. 2 minutes 5 seconds shows "2:05"; hours are not shown.
+    /// Displays as m:ss with all the minutes, e.g. 1 hour 2 minutes 5 seconds shows "62:05".
     /// </summary>
     private void ShowTimeLeft()
     {
@@ -272,7 +271,7 @@ public class UnlockableObject : MonoBehaviour
             targetTime = PlayerPrefs.GetString(identifier + "AvailableTime", string.Empty);
 
         TimeSpan timeLeft = timeStampUnlock.GetTimeSpanLeft(targetTime);
-        string leftString = string.Format("{0:0}:{1:00}", timeLeft.Minutes, timeLeft.Seconds);
+        string leftString = string.Format("{0:0}:{1:00}", (int)timeLeft.TotalMinutes, timeLeft.Seconds);
         timeCountdownText.text = leftString;
     }
     private void OnEnable()
@@ -352,14 +351,18 @@ public class UnlockableObject : MonoBehaviour
         }
         
         // if state is unlocked, unlock on start
-        if (PlayerPrefs.GetString(identifier + "State", "Locked") == "Unlocked")
+        string state = PlayerPrefs.GetString(identifier + "State", "Locked");
+        if (state == "Unlocked")
         {
-            // Re-applies the saved state so events fire; any state other than "Unlocked" calls
-            // LockObject, which writes "Locked" over a waiting state.
+            // Re-applies the saved state so events fire; any other state shows as locked.
             UnlockObject();
         }
         else
+        {
             LockObject();
+            // A waiting state is kept, so its countdown goes on.
+            PlayerPrefs.SetString(identifier + "State", state);
+        }
     }
 
     public delegate void Unlock();

@@ -124,8 +124,7 @@ public class WaveMovement : Movement
     }
 
     /// <summary>
-    /// Stopping mid-burst skips the reset, so currentBurstSpeedMultiplier can stay at the burst
-    /// value.
+    /// Stopping mid-burst also sets the speed back, so a re-enabled swimmer moves at normal speed.
     /// </summary>
     private void OnDisable()
     {
@@ -133,6 +132,7 @@ public class WaveMovement : Movement
         {
             StopCoroutine(burstCo);
             burstCo = null;
+            currentBurstSpeedMultiplier = 1f;
         }
     }
 }

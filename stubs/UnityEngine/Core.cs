@@ -126,6 +126,7 @@ namespace UnityEngine
             var component = (Component)Activator.CreateInstance(type);
             component.gameObject = this;
             components.Add(component);
+            if (component is MonoBehaviour) World.FillDefaults(component);
             if (activeInHierarchy) World.Wake(component);
             return component;
         }
