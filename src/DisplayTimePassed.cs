@@ -39,11 +39,13 @@ public class DisplayTimePassed : MonoBehaviour
         // Restores the per-scene time so reloading a scene resumes rather than restarts the clock.
         secondsPassed = PlayerPrefs.GetFloat(SceneManager.GetActiveScene().name + "Timer", 0f);
         
+        RoundManager.OnRoundStart += ActivateTimer;
         RoundManager.OnRoundFinish += DeactivateTimer;
     }
     
     private void OnDisable()
     {
+        RoundManager.OnRoundStart -= ActivateTimer;
         RoundManager.OnRoundFinish -= DeactivateTimer;
     }
     

@@ -80,10 +80,10 @@ public class ProgressTests : SceneTest
         clock.gameObject.SetActive(true);
         Host.Steps(3, 1);
         Assert.Equal("0:00", text.text);
-        clock.SetTimerActive(true);
+        var round = new GameObject("Round").AddComponent<RoundManager>();
         Host.Steps(65, 1);
         Assert.Equal("1:05", text.text);
-        new GameObject("Round").AddComponent<RoundManager>().FinishRound();
+        round.FinishRound();
         Host.Steps(5, 1);
         Assert.Equal("1:05", text.text);
 
