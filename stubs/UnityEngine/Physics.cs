@@ -103,6 +103,22 @@ namespace UnityEngine
             }
             return best;
         }
+
+        internal override bool Raycast(Vector2 origin, Vector2 direction, float distance, out RaycastHit2D hit)
+        {
+            hit = default(RaycastHit2D);
+            for (int i = 0; i + 1 < points.Length; i++)
+            {
+                Vector2 a = transform.TransformPoint(offset + points[i]), edge = (Vector2)transform.TransformPoint(offset + points[i + 1]) - a, w = a - origin;
+                float cross = direction.x * edge.y - direction.y * edge.x;
+                if (Math.Abs(cross) < 1e-8f) continue;
+                float t = (w.x * edge.y - w.y * edge.x) / cross, s = (w.x * direction.y - w.y * direction.x) / cross;
+                if (t < 0 || t > distance || s < 0 || s > 1 || (hit && t >= hit.distance)) continue;
+                Vector2 normal = new Vector2(-edge.y, edge.x).normalized;
+                hit = new RaycastHit2D { collider = this, point = origin + direction * t, normal = Vector3.Dot(normal, direction) > 0 ? -normal : normal, distance = t };
+            }
+            return hit;
+        }
     }
 
     public sealed class Collision2D
