@@ -97,6 +97,7 @@ public class PlatformTests : SceneTest
         high = new PhysicsMaterial2D();
         var walker = Inactive("Walker", position);
         walker.AddComponent<Rigidbody2D>();
+        walker.AddComponent<InputManager>();
         walker.AddComponent<GroundDetector>().groundDetectPoint = walker.transform;
         walker.AddComponent<PlatformDetector>().Set("detectionPoint", walker.transform).Set("detectionRadius", 4)
             .Set("platformLayerMask", (LayerMask)(1 << 10));
@@ -116,7 +117,7 @@ public class PlatformTests : SceneTest
         deck.AddComponent<BoxCollider2D>();
         GameObject walker = Walker(new Vector3(1, 0), out PhysicsMaterial2D low, out PhysicsMaterial2D high);
         Host.SetAxis("Vertical", 1);
-        new GameObject("Input").AddComponent<InputManager>().HandlePCInput();
+        walker.GetComponent<InputManager>().HandlePCInput();
 
         Host.Steps(3);
         Assert.Equal(platform.PlatformBase, walker.transform.parent);
