@@ -6,7 +6,6 @@ using Xunit;
 
 public class ClimbingTests : SceneTest, IDisposable
 {
-    readonly List<string> log = new List<string>();
     readonly GameObject ladder;
     readonly Transform bottom, top;
     readonly Rigidbody2D body;
@@ -38,8 +37,7 @@ public class ClimbingTests : SceneTest, IDisposable
 
     UnityEvent Event(string name, params UnityAction[] actions)
     {
-        var unityEvent = new UnityEvent();
-        unityEvent.AddListener(() => log.Add(name));
+        UnityEvent unityEvent = Log(name);
         foreach (UnityAction action in actions) unityEvent.AddListener(action);
         return unityEvent;
     }

@@ -5,14 +5,6 @@ using Xunit;
 
 public class DeathTests : SceneTest
 {
-    readonly List<string> log = new List<string>();
-
-    UnityEvent Logs(string name)
-    {
-        var unityEvent = new UnityEvent();
-        unityEvent.AddListener(() => log.Add(name));
-        return unityEvent;
-    }
 
     [Fact]
     public void DieAndRespawn()
@@ -28,9 +20,9 @@ public class DeathTests : SceneTest
         player.AddComponent<PlatformerJump>();
         player.AddComponent<MovementParallelToSurface>().Set("lowFrictionMaterial", low).Set("highFrictionMaterial", high);
         player.AddComponent<OnPlayerDeathDisableMovement>();
-        player.AddComponent<OnPlayerDeathInvokeEvent>().Set("unityEvent", Logs("death"));
-        player.AddComponent<OnPlayerRespawnInvokeEvent>().Set("unityEvent", Logs("respawn"));
-        var death = player.AddComponent<PlayerDeath>().Set("OnDieUnityEvent", Logs("die")).Set("OnRespawnUnityEvent", Logs("respawned"))
+        player.AddComponent<OnPlayerDeathInvokeEvent>().Set("unityEvent", Log("death"));
+        player.AddComponent<OnPlayerRespawnInvokeEvent>().Set("unityEvent", Log("respawn"));
+        var death = player.AddComponent<PlayerDeath>().Set("OnDieUnityEvent", Log("die")).Set("OnRespawnUnityEvent", Log("respawned"))
             .Set("objectsToResetAngles", new[] { player.transform });
         player.SetActive(true);
         var bat = Inactive("Bat");

@@ -5,15 +5,6 @@ using Xunit;
 
 public abstract class LogTest : SceneTest
 {
-    protected readonly List<string> log = new();
-
-    protected UnityEvent Log(string entry)
-    {
-        var e = new UnityEvent();
-        e.AddListener(() => log.Add(entry));
-        return e;
-    }
-
     protected T Build<T>(string field, string entry, params (string, object)[] fields) where T : MonoBehaviour
     {
         var o = Inactive(typeof(T).Name);

@@ -5,7 +5,6 @@ using Xunit;
 
 public class FollowPathTests : SceneTest
 {
-    readonly List<string> log = new List<string>();
 
     List<InvokeUnityEvent> Points(params float[] xs)
     {
@@ -13,9 +12,7 @@ public class FollowPathTests : SceneTest
         foreach (float x in xs)
         {
             string name = "P" + points.Count;
-            var arrival = new UnityEvent();
-            arrival.AddListener(() => log.Add(name));
-            points.Add(new GameObject(name).AddComponent<InvokeUnityEvent>().Set("unityEvent", arrival));
+            points.Add(new GameObject(name).AddComponent<InvokeUnityEvent>().Set("unityEvent", Log(name)));
             points[points.Count - 1].transform.position = new Vector3(x, 0);
         }
         return points;

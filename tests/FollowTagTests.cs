@@ -6,7 +6,6 @@ using Xunit;
 public class FollowTagTests : SceneTest
 {
     static readonly string[] events = { "onFollowStartUnityEvent", "onReturnToPositionStartUnityEvent", "onReturnToPositionEndUnityEvent" };
-    readonly List<string> log = new List<string>();
     readonly FollowTagWithinRange follower;
     readonly Transform target;
 

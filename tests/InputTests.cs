@@ -6,7 +6,6 @@ using Xunit;
 
 public class InputTests : SceneTest, IDisposable
 {
-    readonly List<string> log = new List<string>();
     readonly InputManager input;
 
     public InputTests()

@@ -5,16 +5,13 @@ using Xunit;
 
 public class PlatformTests : SceneTest
 {
-    readonly List<string> log = new List<string>();
 
     Point At(string name, float y)
     {
         var point = new Point { PointTransform = new GameObject(name).transform };
         point.PointTransform.position = new Vector3(0, y);
-        point.OnPointReachedUnityEvent = new UnityEvent();
-        point.OnPointReachedUnityEvent.AddListener(() => log.Add(name));
-        point.OnPointReachedGoingDownUnityEvent = new UnityEvent();
-        point.OnPointReachedGoingDownUnityEvent.AddListener(() => log.Add(name + " down"));
+        point.OnPointReachedUnityEvent = Log(name);
+        point.OnPointReachedGoingDownUnityEvent = Log(name + " down");
         return point;
     }
 

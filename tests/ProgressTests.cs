@@ -6,22 +6,14 @@ using Xunit;
 
 public class ProgressTests : SceneTest
 {
-    readonly List<string> log = new List<string>();
-
-    UnityEvent On(string name)
-    {
-        var unityEvent = new UnityEvent();
-        unityEvent.AddListener(() => log.Add(name));
-        return unityEvent;
-    }
 
     RoundManager Round()
     {
         var round = Inactive("Round");
-        round.AddComponent<OnRoundManagerStartInvokeEvent>().Set("unityEvent", On("hook"));
+        round.AddComponent<OnRoundManagerStartInvokeEvent>().Set("unityEvent", Log("hook"));
         round.AddComponent<TimeBasedStarScorer>().Set("threeStarTime", 1).Set("twoStarTime", 2).Set("enemyLayerMask", 1 << 12)
-            .Set("percentageReductionOfEnemies", 50).Set("starAchievedEvents", new[] { On("1"), On("2"), On("3") });
-        var manager = round.AddComponent<RoundManager>().Set("onRoundStartUnityEvent", On("start")).Set("onRoundFinishUnityEvent", On("finish"));
+            .Set("percentageReductionOfEnemies", 50).Set("starAchievedEvents", new[] { Log("1"), Log("2"), Log("3") });
+        var manager = round.AddComponent<RoundManager>().Set("onRoundStartUnityEvent", Log("start")).Set("onRoundFinishUnityEvent", Log("finish"));
         round.SetActive(true);
         Host.Step();
         return manager;
@@ -58,7 +50,7 @@ public class ProgressTests : SceneTest
         Host.Steps(40);
         Assert.Equal(2, PlayerPrefs.GetInt("SampleSceneScore"));
         var recover = Inactive("Recover");
-        recover.AddComponent<RecoverStarScore>().Set("levelName", "SampleScene").Set("starEvents", new[] { On("a"), On("b"), On("c") });
+        recover.AddComponent<RecoverStarScore>().Set("levelName", "SampleScene").Set("starEvents", new[] { Log("a"), Log("b"), Log("c") });
         recover.SetActive(true);
         Assert.Equal(new[] { "hook", "start", "1", "finish", "2", "a", "b" }, log);
     }
@@ -106,7 +98,7 @@ public class ProgressTests : SceneTest
     [Fact]
     public void TheCountdownRunsOnlyAfterStartCountdownAndFiresItsEndOnce()
     {
-        var countdown = Shown<CountdownText>(out Text text).Set("startTime", 62).Set("onTimeEnd", On("end"));
+        var countdown = Shown<CountdownText>(out Text text).Set("startTime", 62).Set("onTimeEnd", Log("end"));
         countdown.gameObject.SetActive(true);
         Host.Steps(5, 1);
         countdown.StartCountdown();

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,9 +11,18 @@ using Xunit;
 /// </summary>
 public abstract class SceneTest
 {
+    protected readonly List<string> log = new List<string>();
+
     protected SceneTest()
     {
         Host.Reset();
+    }
+
+    protected UnityEvent Log(string entry)
+    {
+        var unityEvent = new UnityEvent();
+        unityEvent.AddListener(() => log.Add(entry));
+        return unityEvent;
     }
 
     protected static GameObject Inactive(string name, Vector3 position = default(Vector3), Transform parent = null)

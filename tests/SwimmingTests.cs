@@ -5,7 +5,6 @@ using Xunit;
 
 public class SwimmingTests : SceneTest
 {
-    readonly List<string> log = new List<string>();
     readonly GameObject swimmer;
     readonly Rigidbody2D body;
 
@@ -16,19 +15,12 @@ public class SwimmingTests : SceneTest
         swimmer = Inactive("Swimmer");
         body = swimmer.AddComponent<Rigidbody2D>();
         swimmer.AddComponent<WaterDetector>().Set("detectionPoint", swimmer.transform).Set("waterLayer", 1 << 4)
-            .Set("onEnterWaterUnityEvent", Logged("enter")).Set("onLeaveWaterUnityEvent", Logged("leave"));
+            .Set("onEnterWaterUnityEvent", Log("enter")).Set("onLeaveWaterUnityEvent", Log("leave"));
         swimmer.AddComponent<WaveMovement>().Set("dampingInWater", 0).Set("minVelocityMagnitudeToApplyWave", 15)
-            .Set("OnBurstBegin", Logged("begin")).Set("OnBurstEnd", Logged("end"));
+            .Set("OnBurstBegin", Log("begin")).Set("OnBurstEnd", Log("end"));
         swimmer.SetActive(true);
         Host.SetAxis("Horizontal", 1);
         new GameObject("Input").AddComponent<InputManager>().HandlePCInput();
-    }
-
-    UnityEvent Logged(string name)
-    {
-        var unityEvent = new UnityEvent();
-        unityEvent.AddListener(() => log.Add(name));
-        return unityEvent;
     }
 
     [Fact]

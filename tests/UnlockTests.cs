@@ -7,7 +7,6 @@ using Xunit;
 
 public class UnlockTests : SceneTest
 {
-    readonly List<string> log = new List<string>();
 
     UnlockableObject Unlockable(string name, UnlockableObject higher = null, bool timed = false, bool availableAtStart = true)
     {
@@ -15,11 +14,7 @@ public class UnlockTests : SceneTest
         var unlockable = gameObject.AddComponent<UnlockableObject>().Set("higherTierUnlockable", higher)
             .Set("availableForUnlockAtStart", availableAtStart);
         foreach (string e in new[] { "onUnlockUnityEvent", "onNotAvailableUnityEvent", "onAvailableUnityEvent" })
-        {
-            var logged = new UnityEvent();
-            logged.AddListener(() => log.Add(name + " " + e));
-            unlockable.Set(e, logged);
-        }
+            unlockable.Set(e, Log(name + " " + e));
         if (higher != null) higher.Set("lowerTierUnlockables", new[] { unlockable });
         if (timed)
         {
