@@ -37,11 +37,6 @@ namespace UnityEngine
             if (obj) World.ToDestroy.Add(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return World.Clone(original, null, null, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return World.Clone(original, null, position, rotation);
