@@ -153,8 +153,9 @@ public class ColorMixer : MonoBehaviour
         // The loop ends once every static entry is popped, whichever mixer pushed it.
         while (PreviousColors.Count > 0)
         {
-            UndoLastMix();
+            // Waits first, so undoAllMixCo is set (and the single-undo sound muted) by the first pop.
             yield return new WaitForSeconds(.01f);
+            UndoLastMix();
         }
         hasDoneFirstMix = false;
 

@@ -100,6 +100,7 @@ public class FollowTagWithinRange : MonoBehaviour
     IEnumerator MoveBackToPosition()
     {
         objectToFollow = null;
+        rigidB.velocity = Vector2.zero;
         Vector2 startPosition = transform.position;
         onReturnToPositionStartUnityEvent.Invoke();
         float t = 0;
@@ -111,7 +112,6 @@ public class FollowTagWithinRange : MonoBehaviour
             transform.position = Vector2.Lerp(startPosition, originalPosition, t);
             yield return null;
         }
-        rigidB.velocity = Vector2.zero;
         onReturnToPositionEndUnityEvent.Invoke();
         yield return new WaitForSeconds(cooldown);
         // The reference is cleared only after the cooldown, so Update keeps following switched off

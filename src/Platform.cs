@@ -123,9 +123,13 @@ public class Platform : MonoBehaviour
             }
             else
             {
-                // Going down from 0 would give -1, because % keeps the sign. The end-point flip
-                // above stops this from happening on the first step.
-                targetIndex = (points.IndexOf(currentTargetPoint) + indexIncrement) % points.Count;
+                // Turns at either end on every step, not only at the start of a call.
+                targetIndex = points.IndexOf(currentTargetPoint);
+                if (targetIndex == 0)
+                    indexIncrement = 1;
+                else if (targetIndex == points.Count - 1)
+                    indexIncrement = -1;
+                targetIndex += indexIncrement;
             }
             currentTargetPoint = points[targetIndex];
             currentIndex = targetIndex;

@@ -57,10 +57,11 @@ public class ColorMixerTests : SceneTest
         red.AddColor(canvas);
         blue.AddColor(canvas);
         red.UndoAllMixes();
-        Assert.Equal(undoAll, audio.playedClips[0]);
         Host.Steps(3);
+        Assert.Equal(new[] { undoAll }, audio.playedClips);
         Assert.Equal(Color.white, canvas.color);
         red.UndoLastMix();
+        red.UndoAllMixes();
         Assert.Equal(Color.white, canvas.color);
 
         blue.AddColor(canvas);
@@ -69,5 +70,8 @@ public class ColorMixerTests : SceneTest
         Assert.Equal("0%", Ratio(red));
         red.AddColor(canvas);
         Assert.Equal(new Color(1, 0, 0), canvas.color);
+        red.UndoAllMixes();
+        Host.Steps(2);
+        Assert.Equal(new Color(0.5f, 0, 0.5f), canvas.color);
     }
 }

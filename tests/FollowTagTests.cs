@@ -30,7 +30,7 @@ public class FollowTagTests : SceneTest
         target.position = new Vector3(20, 0);
         Host.Steps(30);
         Assert.Equal(events, log);
-        Assert.InRange(follower.transform.position.magnitude, 0, 0.05f);
+        Near(Vector3.zero, follower.transform.position);
         target.position = new Vector3(2, 0);
         Host.Steps(20);
         Assert.Equal(3, log.Count);

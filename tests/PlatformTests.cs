@@ -67,7 +67,13 @@ public class PlatformTests : SceneTest
         Host.Steps(120);
         backAndForth.MovePoints(1);
         Host.Steps(60);
-        Assert.Equal(new[] { "P1", "P2", "P2 down", "P1", "P1 down" }, log);
+        backAndForth.MovePoints(0);
+        backAndForth.MovePoints(2);
+        Host.Steps(120);
+        backAndForth.MovePoints(2);
+        Host.Steps(120);
+        Assert.Equal(new[] { "P1", "P2", "P2 down", "P1", "P1 down", "P1 down", "P1 down", "P0", "P0 down", "P1", "P2", "P1", "P1 down" }, log);
+        Near(new Vector3(0, 5), backAndForth.PlatformBase.position);
     }
 
     [Fact]

@@ -210,7 +210,7 @@ namespace UnityEngine
             var coroutine = new Coroutine(this, routine);
             World.Coroutines.Add(coroutine);
             coroutine.Step();
-            return coroutine;
+            return coroutine.done ? null : coroutine;
         }
 
         public void StopCoroutine(Coroutine routine)
