@@ -40,14 +40,15 @@ public class ChooseClosestTransform : MonoBehaviour
                 }
             }
         }
+        else if (Input.touchCount > 0)
+            rightSideTouch = Input.GetTouch(0);
 
         // detectOnRightSide requires that there is a right side touch
         if (detectOnRightSide && !hasRightTouch)
             return;
 
-        // A touch inside minDistance of the center clears every focus, whether or not the distance
-        // is required.
-        if((rightSideTouch.position - (Vector2)centerTrans.position).magnitude < minDistance)
+        // When the distance is required, a touch inside minDistance of the center clears every focus.
+        if(requireMinDistanceFromRect && (rightSideTouch.position - (Vector2)centerTrans.position).magnitude < minDistance)
         {
             InvokeNotFocusedAll();
         }

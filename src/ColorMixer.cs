@@ -102,6 +102,7 @@ public class ColorMixer : MonoBehaviour
         if (PreviousColors.Count == 0 || !gameObject.activeInHierarchy) return;
 
         PreviousMix previousColor = PreviousColors.Pop();
+        numberOfMixes -= 1;
         
         if (dynamicImage)
         {

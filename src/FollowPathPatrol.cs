@@ -49,9 +49,8 @@ public class FollowPathPatrol : FollowPath
     {
         base.OnEnable();
 
-        // Assumes the sprite faces right whenever the component is enabled, whatever flipX
-        // currently is.
-        isFacingRight = true;
+        // Facing is taken from flipX, as after a flip: unflipped means facing right.
+        isFacingRight = !GetComponentInChildren<SpriteRenderer>().flipX;
 
 
 

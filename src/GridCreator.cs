@@ -57,9 +57,9 @@ public class GridCreator : MonoBehaviour
 
     }
 
-    private void OnEnable()
+    private void Awake()
     {
-        // Each enable builds a new grid, leaving children from earlier builds in place.
+        // Built once, so enabling the grid again does not lay a second grid over the first.
         CreateGrid();
     }
 }

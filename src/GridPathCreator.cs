@@ -26,13 +26,14 @@ public class GridPathCreator : MonoBehaviour
     //If we're unlocked unlock the pair, both can no longer be edited
     public void Unlock(GridPathCreator pair)
     {
-        // Unlocking is done once: this path's event fires, the pair's path is cleared, and then
-        // both are unlocked.
+        // Unlocking is done once: this path's event fires, the pair's path is cleared, each end
+        // holds the other, and then both are unlocked.
         if (!unlockableObject.IsUnlocked)
         {
             onUnlockedUnityEvent.Invoke();
             matchedPair = pair;
             matchedPair.ClearPath();
+            matchedPair.matchedPair = this;
             matchedPair.unlockableObject.UnlockObject();
 
             unlockableObject.UnlockObject();
@@ -71,11 +72,12 @@ public class GridPathCreator : MonoBehaviour
             RedrawPathUpToPreviousPoint(points[1]);
         }
 
+        // The pair is let go before it is cleared, so its own pair does not lead back here.
         if (matchedPair)
         {
-            matchedPair.ClearPath();
-
+            GridPathCreator pair = matchedPair;
             matchedPair = null;
+            pair.ClearPath();
         }
     }
 

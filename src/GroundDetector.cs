@@ -26,13 +26,15 @@ public class GroundDetector : MonoBehaviour
         Collider2D[] colliders = Physics2D.OverlapCircleAll(groundDetectPoint.position, isGroundedRadius, groundLayerMask);
         IsGrounded = colliders.Length > 0;
 
-        // These events fire on every frame while the state holds, not only when it changes.
-        if (IsGrounded)
+        // These events fire only when the state changes.
+        if (IsGrounded && !hasDetectedGround)
         {
+            hasDetectedGround = true;
             onGroundDetected.Invoke();
         }
-        if (!IsGrounded)
+        if (!IsGrounded && hasDetectedGround)
         {
+            hasDetectedGround = false;
             onGroundLost.Invoke();
         }
 

@@ -55,6 +55,7 @@ public class InputManager : MonoBehaviour
     [SerializeField] private RectTransform moveRect;
     [SerializeField] private RectTransform fireRect;
 	private bool isMoving;
+	private int moveFingerId;
 	private bool isRangedAttacking;
 	public static bool isMeleeAttacking;
 	private Vector2 initialGenericTouchPosition;
@@ -125,9 +126,8 @@ public class InputManager : MonoBehaviour
 		for(int i = 0; i < Input.touches.Length; i++)
 		{
 			Touch touch = Input.touches[i];
-			// This checks touch 0 on every pass of the loop, so with several fingers down the
-			// initial hit can fire more than once in a frame.
-			if (Input.GetTouch(0).phase == TouchPhase.Began)
+			// Touch 0's hit and release are handled on the first pass only, so they fire once a frame.
+			if (i == 0 && Input.GetTouch(0).phase == TouchPhase.Began)
 			{
 				initialGenericTouchPosition = Input.touches[0].position;
 				CurrentTouchPositionWorldSpace = Camera.main.ScreenToWorldPoint(Input.touches[0].position);
@@ -154,7 +154,7 @@ public class InputManager : MonoBehaviour
 				}
 			}
 
-			if(Input.GetTouch(0).phase == TouchPhase.Ended)
+			if(i == 0 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled))
 			{
 				if(OnLastHitRelease != null)
 				{
@@ -171,6 +171,7 @@ public class InputManager : MonoBehaviour
 				if(((Vector2)moveRect.position - touch.position).magnitude < moveRect.rect.height)
 				{
 					initialMoveTouchPosition = moveRect.position;
+					moveFingerId = touch.fingerId;
 					isMoving = true;
 
 					// A second tap inside the window fires the double tap without resetting the
@@ -222,12 +223,12 @@ public class InputManager : MonoBehaviour
 						}
 					}
 				}
-				else if(touch.phase == TouchPhase.Ended)
+				else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{   
 					Vector3 touchToScreenViewport = Camera.main.ScreenToViewportPoint(touch.position);
-					// Movement only stops when the finger lifts inside the movement area; a
-					// release elsewhere keeps the last direction.
-					if(touchToScreenViewport.x < movementViewportMaxX)
+					// Movement stops when a finger lifts inside the movement area, or when the
+					// moving finger lifts anywhere.
+					if(touchToScreenViewport.x < movementViewportMaxX || touch.fingerId == moveFingerId)
 					{
 						isMoving = false;
 						CurrentMoveDirection = Vector3.zero;

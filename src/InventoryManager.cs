@@ -46,6 +46,7 @@ public class InventoryManager : MonoBehaviour
         else //If the item is already in the inventory
         {
             GetItemInfo(newItem).IncrementAmount(); //Increment the amount the player has
+            GetItemInfo(newItem).icon.SetIconAmount(GetItemInfo(newItem).itemAmount); //Show the new amount
         }
 
         // Every change is written back at once, so the stored JSON follows the list.
@@ -62,6 +63,8 @@ public class InventoryManager : MonoBehaviour
         InventoryIcon inventoryIconScript = newIcon.GetComponent<InventoryIcon>(); //Get that icons script
         newItem.icon = inventoryIconScript; //Give item a reference to that script
         inventoryIconScript.SetIconImage(Resources.Load<Sprite>("Inventory/" + newItem.itemSpriteName)); //Get and set the sprite
+        inventoryIconScript.SetIconName(newItem.itemName); //Show the name
+        inventoryIconScript.SetIconAmount(newItem.itemAmount); //Show the amount
         LayoutRebuilder.MarkLayoutForRebuild(iconLayoutGroup.transform as RectTransform);
     }
 
@@ -122,6 +125,7 @@ public class InventoryManager : MonoBehaviour
             if (info.itemName == item.itemName) //If it is the same item
             {
                 info.DecrementAmount(); //Decrement the item amount
+                info.icon.SetIconAmount(info.itemAmount); //Show the new amount
                 // A record is removed only when its count reaches exactly 0.
                 if (info.itemAmount == 0) //When the amount reached a value of 0
                 {

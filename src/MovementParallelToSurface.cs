@@ -129,7 +129,8 @@ public class MovementParallelToSurface : Movement
         // Parenting to the base makes the walker ride along with the platform's movement.
         transform.SetParent(platformDetector.CurrentPlatform.PlatformBase);
         platformDetector.CurrentPlatform.MoveDefaultNumberOfPoints();
-        // Movement comes back when the platform finishes its run.
+        // Movement comes back when the platform finishes its run; the handler is added only once.
+        platformDetector.CurrentPlatform.onMoveEnd -= EnableMovement;
         platformDetector.CurrentPlatform.onMoveEnd += EnableMovement;
         float timer = 0;
         Vector2 startPosition = transform.localPosition;

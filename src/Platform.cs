@@ -1,10 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Moves a base transform between points, one after another, and saves the current index in
-/// PlayerPrefs.
+/// PlayerPrefs under the scene and object name.
 /// </summary>
 public class Platform : MonoBehaviour
 {
@@ -63,11 +64,17 @@ public class Platform : MonoBehaviour
         StartCoroutine(MoveToPointCo(pointIndexNumber));
     }
 
+    void OnDisable()
+    {
+        // Disabling stops the running move, so its handle is cleared for the next MovePoints.
+        moveCoroutine = null;
+    }
+
     void Awake()
     {
         if (resetsOnAwake)
-            PlayerPrefs.SetInt(gameObject.GetInstanceID() + "CurrentIndex", 0);
-        currentIndex = PlayerPrefs.GetInt(gameObject.GetInstanceID() + "CurrentIndex", 0);
+            PlayerPrefs.SetInt(SceneManager.GetActiveScene().name + gameObject.name + "CurrentIndex", 0);
+        currentIndex = PlayerPrefs.GetInt(SceneManager.GetActiveScene().name + gameObject.name + "CurrentIndex", 0);
         // A saved index that is out of range for points would throw here.
         currentTargetPoint = points[currentIndex];
         PlatformBase.transform.position = currentTargetPoint.PointTransform.position;
@@ -77,6 +84,7 @@ public class Platform : MonoBehaviour
     {
         Vector2 startPosition = PlatformBase.position;
         currentTargetPoint = points[index];
+        currentIndex = index;
         float timer = 0;
         while (timer < 1)
         {
@@ -85,7 +93,7 @@ public class Platform : MonoBehaviour
             yield return null;
         }
         currentTargetPoint.OnPointReachedUnityEvent.Invoke();
-        PlayerPrefs.SetInt(gameObject.GetInstanceID() + "CurrentIndex", index);
+        PlayerPrefs.SetInt(SceneManager.GetActiveScene().name + gameObject.name + "CurrentIndex", index);
     }
 
     IEnumerator MovePointsCo(int numberOfPointsToMove)
@@ -152,7 +160,7 @@ public class Platform : MonoBehaviour
             }
             // The index is saved after each point, so an interrupted run picks up from the last
             // point it reached.
-            PlayerPrefs.SetInt(gameObject.GetInstanceID() + "CurrentIndex", currentIndex);
+            PlayerPrefs.SetInt(SceneManager.GetActiveScene().name + gameObject.name + "CurrentIndex", currentIndex);
         }
         if (onMoveEnd != null)
         {

@@ -17,13 +17,13 @@ public class ProjectileMovement : MonoBehaviour
 
     private IEnumerator MoveToLocationCo()
     {
-        // Calculating the distance the projectile should move on each frame
-        float step = Time.deltaTime * projectileSpeed;
-
         transform.right = endPosition - transform.position;
 
-        while(transform.position != endPosition)
+        // Compared in 2D, since the move below keeps z at 0.
+        while((Vector2)transform.position != (Vector2)endPosition)
         {
+            // Calculating the distance the projectile should move on each frame
+            float step = Time.deltaTime * projectileSpeed;
             transform.position = Vector2.MoveTowards(transform.position, endPosition, step);
             yield return null;
         }

@@ -34,11 +34,12 @@ public class ProjectileShoot : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call starts a new coroutine; only the latest is kept for StopShootingCoroutine.
+    /// Each call stops the earlier shooting and starts a new coroutine, kept for StopShootingCoroutine.
     /// </summary>
     public void ShootRepeating(Transform player)
     {
         transformToShootAt = player;
+        StopShootingCoroutine();
         shootCoroutine = StartCoroutine(ShootRepeatingCo());
     }
 

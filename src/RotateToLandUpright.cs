@@ -19,6 +19,7 @@ public class RotateToLandUpright : MonoBehaviour
     Rigidbody2D rigidB;
     RaycastHit2D hit;
     bool canRotate;
+    bool wasGrounded;
     void OnEnable()
     {
         if (GetComponentInParent<Rigidbody2D>())
@@ -43,10 +44,12 @@ public class RotateToLandUpright : MonoBehaviour
         {
             rotateCo = StartCoroutine(RotateCo());
         }
-        if (GroundDetector.IsGrounded)
+        // Fires once per landing, on the frame the ground is first detected.
+        if (GroundDetector.IsGrounded && !wasGrounded)
         {
             onLandDetectedUnityEvent.Invoke();
         }
+        wasGrounded = GroundDetector.IsGrounded;
     }
     IEnumerator RotateCo()
     {

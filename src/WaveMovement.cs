@@ -124,7 +124,7 @@ public class WaveMovement : Movement
     }
 
     /// <summary>
-    /// Stopping mid-burst also sets the speed back, so a re-enabled swimmer moves at normal speed.
+    /// Stopping mid-burst also ends the burst, so a re-enabled swimmer moves at normal speed.
     /// </summary>
     private void OnDisable()
     {
@@ -132,6 +132,7 @@ public class WaveMovement : Movement
         {
             StopCoroutine(burstCo);
             burstCo = null;
+            OnBurstEnd.Invoke();
             currentBurstSpeedMultiplier = 1f;
         }
     }

@@ -49,6 +49,8 @@ public class ColorMixerTests : SceneTest
         Assert.Equal(new[] { undoOne }, audio.playedClips);
         Assert.Equal("100.0%", Ratio(red));
         Assert.Equal("0%", Ratio(blue));
+        blue.AddColor(canvas);
+        Assert.Equal(new Color(0.5f, 0, 0.5f), canvas.color);
     }
 
     [Fact]

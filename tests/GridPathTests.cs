@@ -71,6 +71,10 @@ public class GridPathTests : SceneTest
         Near(new Vector3(3, 0), red.GetComponentInChildren<EdgeCollider2D>().points[3]);
         Assert.True(Unlocked(red) && Unlocked(redEnd));
         Assert.False(Unlocked(blue));
+
+        Touch(TouchPhase.Began, 2, 0);
+        Assert.Equal(1, Length(red));
+        Assert.False(Unlocked(red) || Unlocked(redEnd));
     }
 
     [Fact]

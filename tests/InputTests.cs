@@ -60,7 +60,7 @@ public class InputTests : SceneTest, IDisposable
         Near(new Vector3(0.5f, 0), InputManager.CurrentMoveDirection);
         Touch("M500 M520");
         Near(Vector3.right, InputManager.CurrentMoveDirection);
-        Touch("E250");
+        Touch("E700");
         Near(Vector3.zero, InputManager.CurrentMoveDirection);
         Logged("hit input drag input input last release");
     }

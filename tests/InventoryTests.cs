@@ -59,6 +59,7 @@ public class InventoryTests : SceneTest
         InventoryItemInfo info = Assert.Single(manager.Inventory.Items);
         Assert.Equal(2, info.itemAmount);
         Assert.Same(gem, Of<Image>(info.icon, "iconImage").sprite);
+        Assert.Equal("Gem 2", Of<Text>(info.icon, "itemNameText").text + " " + Of<Text>(info.icon, "itemAmountText").text);
         Host.Step();
         Assert.Equal(1, group.transform.childCount);
         Near(new Vector3(0, 75), info.icon.transform.localPosition);
@@ -66,6 +67,8 @@ public class InventoryTests : SceneTest
         manager.RemoveFromInventory(item);
         InventoryItemInfo restored = Assert.Single(Manager().Inventory.Items);
         Assert.Equal(1, restored.itemAmount);
+        Assert.Equal("1", Of<Text>(info.icon, "itemAmountText").text);
+        Assert.Equal("1", Of<Text>(restored.icon, "itemAmountText").text);
         Assert.Same(gem, Of<Image>(restored.icon, "iconImage").sprite);
         manager.RemoveFromInventory(item);
         Host.Step();

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PlatformTests : SceneTest
 {
+    static string Key { get { return SceneManager.GetActiveScene().name + "PlatformCurrentIndex"; } }
 
     Point At(string name, float y)
     {
@@ -23,7 +25,7 @@ public class PlatformTests : SceneTest
     Platform Build(bool loops, bool resets, int savedIndex, params float[] heights)
     {
         var gameObject = Inactive("Platform", new Vector3(0, heights[0]));
-        if (savedIndex >= 0) PlayerPrefs.SetInt(gameObject.GetInstanceID() + "CurrentIndex", savedIndex);
+        if (savedIndex >= 0) PlayerPrefs.SetInt(Key, savedIndex);
         var platformBase = Inactive("Base", default, gameObject.transform);
         platformBase.SetActive(true);
         var points = new List<Point>();
@@ -50,7 +52,14 @@ public class PlatformTests : SceneTest
         Near(new Vector3(0, 10), platform.PlatformBase.position);
         Assert.Equal(new[] { "P1", "P2" }, log);
         Assert.Equal(1, ends);
-        Assert.Equal(2, PlayerPrefs.GetInt(platform.gameObject.GetInstanceID() + "CurrentIndex"));
+        Assert.Equal(2, PlayerPrefs.GetInt(Key));
+
+        platform.MovePoints(1);
+        platform.gameObject.SetActive(false);
+        platform.gameObject.SetActive(true);
+        platform.MovePoints(1);
+        Host.Steps(60);
+        Assert.Equal("P1", log[2]);
     }
 
     [Fact]
@@ -81,17 +90,19 @@ public class PlatformTests : SceneTest
     {
         Platform restored = Build(true, false, 2, 0, 5, 10);
         Near(new Vector3(0, 10), restored.PlatformBase.position);
-        Platform reset = Build(true, true, 2, 0, 5, 10);
+        Platform reset = Build(false, true, 2, 0, 5, 10);
         Near(Vector3.zero, reset.PlatformBase.position);
 
         reset.MoveToFurthestPointFromStart();
         Host.Steps(60);
         Near(new Vector3(0, 10), reset.PlatformBase.position);
-        Assert.Equal(2, PlayerPrefs.GetInt(reset.gameObject.GetInstanceID() + "CurrentIndex"));
+        Assert.Equal(2, PlayerPrefs.GetInt(Key));
+        reset.MovePoints(1);
+        Host.Steps(60);
         restored.MoveToClosestPointFromStart();
         Host.Steps(60);
         Near(Vector3.zero, restored.PlatformBase.position);
-        Assert.Equal(new[] { "P2", "P0" }, log);
+        Assert.Equal(new[] { "P2", "P2 down", "P1", "P1 down", "P0" }, log);
     }
 
     static GameObject Walker(Vector3 position, out PhysicsMaterial2D low, out PhysicsMaterial2D high)

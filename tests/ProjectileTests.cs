@@ -31,6 +31,7 @@ public class ProjectileTests : SceneTest
         Near(new Vector3(1.2f, 0), Arrow().transform.position);
         Host.Steps(24);
         target.position = new Vector3(1, 4);
+        shoot.ShootRepeating(target);
         Host.Steps(2);
         shoot.StopShootingCoroutine();
         GameObject first = Arrow();
@@ -49,7 +50,7 @@ public class ProjectileTests : SceneTest
     {
         ProjectileShoot shoot = Shoot(false);
         Assert.Equal(shoot.transform, Arrow().transform.parent);
-        Host.Steps(30);
+        Host.Steps(6, 0.1f);
         Near(target.position, Arrow().transform.position);
     }
 }

@@ -6,20 +6,21 @@ using Xunit;
 public class TouchRectTests : SceneTest
 {
     readonly TransformNode[] nodes = new TransformNode[2];
+    readonly ChooseClosestTransform chooser;
     string log = "";
 
     public TouchRectTests()
     {
         MainCamera();
-        var chooser = Inactive("Chooser", new Vector3(1440, 540));
+        var centre = Inactive("Chooser", new Vector3(1440, 540));
         for (int i = 0; i < 2; i++)
         {
             nodes[i] = Inactive("Node", new Vector3(1200 + 500 * i, 540)).AddComponent<TransformNode>();
             nodes[i].gameObject.SetActive(true);
         }
-        chooser.AddComponent<ChooseClosestTransform>().Set("transformsNodes", nodes.ToList()).Set("requireMinDistanceFromRect", true)
-            .Set("minDistance", 100).Set("centerTrans", chooser.transform);
-        chooser.SetActive(true);
+        chooser = centre.AddComponent<ChooseClosestTransform>().Set("transformsNodes", nodes.ToList()).Set("requireMinDistanceFromRect", true)
+            .Set("minDistance", 100).Set("centerTrans", centre.transform);
+        centre.SetActive(true);
     }
 
     static void Touch(float x, int frames = 1)
@@ -46,9 +47,12 @@ public class TouchRectTests : SceneTest
     [Fact]
     public void ARightSideTouchFocusesTheNearestNodeAndUnfocusesTheOthers()
     {
+        Touch(1250);
+        Focused(true, false);
         Touch(1750);
         Focused(false, true);
-        Touch(1250);
+        chooser.Set("detectOnRightSide", false).Set("requireMinDistanceFromRect", false).Set("centerTrans", null);
+        Touch(300);
         Focused(true, false);
     }
 

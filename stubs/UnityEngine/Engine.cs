@@ -40,6 +40,7 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
+        public int fingerId { get; set; }
     }
 
     /// <summary>What the host set for the frame; touches, downs and ups last that one frame.</summary>
