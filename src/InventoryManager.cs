@@ -19,7 +19,7 @@ public class InventoryManager : MonoBehaviour
     [SerializeField]
     private LayoutGroup iconLayoutGroup; //The layout group for icons
 
-    private GameObject InventoryIcon; //Prefab for creating icons
+    private GameObject iconPrefab; //Prefab for creating icons
     #endregion
 
     #region Fields
@@ -58,8 +58,8 @@ public class InventoryManager : MonoBehaviour
     /// </summary>
     public void AddToGroup(InventoryItemInfo newItem)
     {
-        // Needs the InventoryIcon prefab, which is only loaded in RetrieveInventory during Awake.
-        GameObject newIcon = Instantiate(InventoryIcon, iconLayoutGroup.transform); //Instantiate a new icon
+        // Needs the icon prefab, which is only loaded in RetrieveInventory during Awake.
+        GameObject newIcon = Instantiate(iconPrefab, iconLayoutGroup.transform); //Instantiate a new icon
         InventoryIcon inventoryIconScript = newIcon.GetComponent<InventoryIcon>(); //Get that icons script
         newItem.icon = inventoryIconScript; //Give item a reference to that script
         inventoryIconScript.SetIconImage(Resources.Load<Sprite>("Inventory/" + newItem.itemSpriteName)); //Get and set the sprite
@@ -159,7 +159,7 @@ public class InventoryManager : MonoBehaviour
     {
         // Loaded before the stored records are turned into icons, since AddToGroup instantiates
         // this prefab.
-        InventoryIcon = Resources.Load<GameObject>("Inventory/Icon");
+        iconPrefab = Resources.Load<GameObject>("Inventory/Icon");
         string storedInventory = PlayerPrefs.GetString(inventoryString, string.Empty);
         if (!string.IsNullOrEmpty(storedInventory))
         {
