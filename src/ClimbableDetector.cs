@@ -77,15 +77,15 @@ public class ClimbableDetector : MonoBehaviour
     /// </summary>
 	void Update()
     {
-		Collider2D[] _detectedPlatform = Physics2D.OverlapCircleAll(detectionPoint.position, detectionRadius, climbableLayer);// Do an overlap circle for climbable objects
+		Collider2D[] _detectedClimbables = Physics2D.OverlapCircleAll(detectionPoint.position, detectionRadius, climbableLayer);// Do an overlap circle for climbable objects
 
-        IsClimbing = _detectedPlatform.Length > 0;// Set climbing to truw based on if anything was detected
+        IsClimbing = _detectedClimbables.Length > 0;// Set climbing to truw based on if anything was detected
 
         if (IsClimbing) //If the player has latched onto something climbable
         {
             // Only the first overlapping collider is used, and it needs a ClimbableObject
             // component for this reference to be non-null.
-            climbMovementScript.currentlyClimbingObject = _detectedPlatform[0].GetComponent<ClimbableObject> (); //Give the climb movement script a reference of the object we are on
+            climbMovementScript.currentlyClimbingObject = _detectedClimbables[0].GetComponent<ClimbableObject> (); //Give the climb movement script a reference of the object we are on
         }
 
         // Each flag lets its event fire once per transition and re-arms the other. Both start

@@ -15,7 +15,7 @@ public class FollowPathPatrol : FollowPath
     private Vector3 defaultPos1 = default;
     private Vector3 defaultPos2 = default;
 
-    private Coroutine flipspriteAndPayRunAnimationCoroutine = default;
+    private Coroutine flipSpriteAndPlayRunAnimationCoroutine = default;
 
     public override void SetFollowActive(bool followActive)
     {
@@ -85,14 +85,14 @@ public class FollowPathPatrol : FollowPath
     {
         // Only the latest coroutine handle is kept; starting another loses the earlier one for
         // StopFlipRuncoroutine.
-        flipspriteAndPayRunAnimationCoroutine = StartCoroutine(FlipAndPlayRunAnimationCo(timeToWait));
+        flipSpriteAndPlayRunAnimationCoroutine = StartCoroutine(FlipAndPlayRunAnimationCo(timeToWait));
     }
 
     public void StopFlipRuncoroutine()
     {
-        if(flipspriteAndPayRunAnimationCoroutine != null)
+        if(flipSpriteAndPlayRunAnimationCoroutine != null)
         {
-            StopCoroutine(flipspriteAndPayRunAnimationCoroutine);
+            StopCoroutine(flipSpriteAndPlayRunAnimationCoroutine);
         }
     }
 

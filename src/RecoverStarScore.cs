@@ -10,9 +10,9 @@ public class RecoverStarScore : MonoBehaviour
     {
         // The stored score is used directly as an index bound: a score larger than
         // starEvents.Length throws, and a score of 0 fires nothing.
-        var temp = PlayerPrefs.GetInt(levelName + "Score", 0);
+        var score = PlayerPrefs.GetInt(levelName + "Score", 0);
 
-        for(int i = 0; i < temp; i++)
+        for(int i = 0; i < score; i++)
         {
             starEvents[i].Invoke();
         }
