@@ -54,7 +54,6 @@ public class CountdownText : MonoBehaviour
             onTimeEnd.Invoke();
         }
         
-        string timeString = string.Format("{0:0}:{1:00}", (int)currentTime / 60, (int)currentTime % 60);
-        timeText.text = timeString;
+        timeText.text = string.Format("{0:0}:{1:00}", (int)currentTime / 60, (int)currentTime % 60);
     }
 }

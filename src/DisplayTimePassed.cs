@@ -59,7 +59,6 @@ public class DisplayTimePassed : MonoBehaviour
         PlayerPrefs.SetFloat(SceneManager.GetActiveScene().name + "Timer", secondsPassed);
         
         // Shows m:ss; 125 seconds gives "2:05".
-        string timeString = string.Format("{0:0}:{1:00}", (int)secondsPassed / 60, (int)secondsPassed % 60);
-        timeText.text = timeString;
+        timeText.text = string.Format("{0:0}:{1:00}", (int)secondsPassed / 60, (int)secondsPassed % 60);
     }
 }

@@ -75,9 +75,7 @@ public class FollowPathPatrol : FollowPath
 
         Debug.Log(Vector3.Dot(defaultForwardsVector, isFacingRight ? Vector3.right : Vector3.left));
 
-        var vectorToOtherCalculated = playerTrans.position;
-
-        if (Vector3.Dot(vectorToOtherCalculated.x < transform.position.x ? Vector3.left : Vector3.right, isFacingRight ? Vector3.right : Vector3.left) < 0)
+        if (Vector3.Dot(defaultForwardsVector, isFacingRight ? Vector3.right : Vector3.left) < 0)
             GetComponentInChildren<SpriteRenderer>().flipX = !GetComponentInChildren<SpriteRenderer>().flipX;
     }
 
@@ -156,9 +154,6 @@ public class FollowPathPatrol : FollowPath
         // For each point to move through
         foreach (InvokeUnityEvent point in points)
         {
-            var startingPoint = (Vector2)transformToMove.position;
-            var targetPoint = (Vector2)point.transform.position;
-
             float step = Time.deltaTime * followSpeed;
             
 

@@ -40,7 +40,6 @@ public class GroundDetector : MonoBehaviour
 
         // The ray starts one unit above the detect point, so ground that is slightly overlapping
         // is still hit.
-        RaycastHit2D hit = Physics2D.Raycast(groundDetectPoint.position + Vector3.up, Vector2.down, groundDetectionDistance, groundLayerMask);
-        GroundHit = hit;
+        GroundHit = Physics2D.Raycast(groundDetectPoint.position + Vector3.up, Vector2.down, groundDetectionDistance, groundLayerMask);
     }
 }

@@ -25,9 +25,7 @@ public class PlayParticleOnVelocity : MonoBehaviour
 
     private void Update()
     {
-        var velocity = rigidB.velocity;
-
-        if(velocity.magnitude > magnitudeThreshold && !hasTriggeredPlay)
+        if(rigidB.velocity.magnitude > magnitudeThreshold && !hasTriggeredPlay)
         {
             particle.Play();
             hasTriggeredPlay = true;

@@ -252,8 +252,7 @@ public class UnlockableObject : MonoBehaviour
             targetTime = PlayerPrefs.GetString(identifier + "AvailableTime", string.Empty);
 
         TimeSpan timeLeft = timeStampUnlock.GetTimeSpanLeft(targetTime);
-        int totalSeconds = (int)timeLeft.TotalSeconds;
-        return totalSeconds;
+        return (int)timeLeft.TotalSeconds;
     }
 
     /// <summary>
@@ -271,8 +270,7 @@ public class UnlockableObject : MonoBehaviour
             targetTime = PlayerPrefs.GetString(identifier + "AvailableTime", string.Empty);
 
         TimeSpan timeLeft = timeStampUnlock.GetTimeSpanLeft(targetTime);
-        string leftString = string.Format("{0:0}:{1:00}", (int)timeLeft.TotalMinutes, timeLeft.Seconds);
-        timeCountdownText.text = leftString;
+        timeCountdownText.text = string.Format("{0:0}:{1:00}", (int)timeLeft.TotalMinutes, timeLeft.Seconds);
     }
     private void OnEnable()
     {

@@ -36,7 +36,7 @@ namespace EpicToonFX
                 // Clicks over UI are ignored, and only a surface hit within 100 units fires.
                 if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100f))
                 {
-                    GameObject effectInstance = GameObject.Instantiate(projectiles[currentProjectile], spawnPosition.position, Quaternion.identity) as GameObject;
+                    GameObject effectInstance = GameObject.Instantiate(projectiles[currentProjectile], spawnPosition.position, Quaternion.identity);
                     // The projectile faces the hit point, so the force below sends it that way.
                     effectInstance.transform.LookAt(hit.point);
                     Rigidbody effectInstanceRigidbody = effectInstance.GetComponent<Rigidbody>();
